@@ -40,9 +40,8 @@ namespace Client
               if(tmp is TimeBoxedLic)
               {
                   TimeBoxedLic tm0 = (TimeBoxedLic)tmp;
-                  // The error is set while the current time is still earlier than first activation
-                  // plus the period.
-                  if (DateTime.Now < cr2._firstActivation.Add(tm0.getLicensePeriod()))
+                  // The error is set once the period from the first activation is over.
+                  if (DateTime.Now > cr2._firstActivation.Add(tm0.getLicensePeriod()))
                   {
                       ret.es = new LicenseExpiredError();
                       return ret;
@@ -64,7 +63,7 @@ namespace Client
               {
                   // Only a refused connection becomes ConectionError; any other socket error falls
                   // through to break, and an empty response is returned.
-                  switch (ex.ErrorCode)
+                  switch ((int)ex.SocketErrorCode)
                   {
                       case (int)SocketError.ConnectionRefused:
                           throw new ConectionError();

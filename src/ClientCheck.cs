@@ -28,7 +28,7 @@ namespace Client
             catch (SocketException e)
             {
                 CheckResponse e1 = new CheckResponse();
-                switch (e.ErrorCode)
+                switch ((int)e.SocketErrorCode)
                 {
 
                     // 10060 is the Winsock timeout code and 10061 is connection refused.

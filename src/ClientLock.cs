@@ -31,7 +31,6 @@ namespace Client
                  
                   try
                   {
-                      // Here the connection is never closed, since there is no finally block.
                       this.connect();
                       // The computer identifier is read from this machine through PCID, not taken
                       // from the request's PC field.
@@ -42,7 +41,7 @@ namespace Client
                   {
                       // Only 10061, connection refused, is thrown; other socket errors fall
                       // through and an empty LockResponse is returned.
-                      switch (ex.ErrorCode)
+                      switch ((int)ex.SocketErrorCode)
                       {
                           case 10061: 
                               throw new ConectionError();
@@ -53,6 +52,7 @@ namespace Client
                   {                    
                       throw ex2;
                   }
+                  finally { this.disconnect(); }
                   // This response carries no error, even though nothing was locked.
                   return new LockResponse();
               

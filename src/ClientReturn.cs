@@ -28,7 +28,6 @@ namespace Client
 
             try
             {
-                // The connection opened here is never closed in this method.
                 this.connect();
                 // The code is returned for the PC given in the request, with an empty host name.
                 ReturnRequest rr = new ReturnRequest(cr.code.ToString(), cr.PC, "","2025.1");
@@ -38,7 +37,7 @@ namespace Client
             {
                 // Only connection refused is thrown; other socket errors end in an operationFailed
                 // response with no error.
-                switch (ex.ErrorCode)
+                switch ((int)ex.SocketErrorCode)
                 {
                     case 10061:
                         throw new ConectionError();
@@ -49,6 +48,7 @@ namespace Client
             {                
                 throw ex2;
             }
+            finally { this.disconnect(); }
             return new ReturnResponse(DBOperationStatus.operationFailed);
 
         }

@@ -1,3 +1,4 @@
+using System.Net.Sockets;
 namespace Client
 {
    public  class ClientTestConnection:Client
@@ -9,8 +10,12 @@ namespace Client
         /// <returns>Odpowiedź z wykorzystaniem wyjątku.</returns>
         public Activate.TestResponse Test()
         {
-            // No connection is made; a new response object is always returned.
-            return new Activate.TestResponse();
+            // A refused connection is put in es; any other socket error is thrown.
+            Activate.TestResponse ret = new Activate.TestResponse();
+            try { this.connect(); }
+            catch (SocketException ex) when (ex.SocketErrorCode == SocketError.ConnectionRefused) { ret.es = new Activate.ConectionError(); }
+            finally { this.disconnect(); }
+            return ret;
         }
     }
 }

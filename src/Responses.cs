@@ -40,7 +40,8 @@ namespace Activate
                 case "check":
                     CheckResponse cr = new CheckResponse();
                     cr._state = Enum.Parse<DBStates>(f[3]);
-                    if (f[4] != "") cr._firstActivation = DateTime.Parse(f[4], CultureInfo.InvariantCulture);
+                    // A code never activated counts its period from the time the reply was read.
+                    cr._firstActivation = f[4] == "" ? DateTime.Now : DateTime.Parse(f[4], CultureInfo.InvariantCulture);
                     ret = cr;
                     break;
                 case "activate": ret = new ActivationResponse(); break;

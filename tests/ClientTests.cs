@@ -86,5 +86,36 @@ namespace Tests
             ScriptedServer s = new ScriptedServer();
             Assert.Throws<ConnectionHaveBeenBroken>(() => new ClientCheck(s.Cfg).Run(Request));
         }
+
+        [Fact]
+        public void CheckOnAClosedPortIsAConnectionError()
+        {
+            ScriptedServer s = new ScriptedServer();
+            s.Listener.Stop();
+            CheckResponse r = new ClientCheck(s.Cfg).Run(Request);
+            Assert.IsType<ConectionError>(r.es);
+            Assert.Equal(DBOperationStatus.connectionFailed, r.status);
+        }
+
+        [Theory]
+        [InlineData(60, typeof(LicenseExpiredError), 1)]
+        [InlineData(null, typeof(ActivationError), 2)]
+        public void ActivateRefusesATimeBoxedCodeOnlyAfterItsPeriod(int? daysAgo, Type error, int requests)
+        {
+            string first = daysAgo == null ? "" : DateTime.Now.AddDays(-daysAgo.Value).ToString("s");
+            ScriptedServer s = new ScriptedServer(NotActive + first, "activate;operationFailed;ActivationError");
+            Assert.IsType(error, new ClientActivate(s.Cfg).Run(new CheckRequest("AB12-CD34-T30", "PC1")).es);
+            Assert.Equal(requests, s.Requests.Count);
+        }
+
+        [Theory]
+        [InlineData(true, null)]
+        [InlineData(false, typeof(ConectionError))]
+        public void TestConnectionReportsARefusedConnection(bool listening, Type error)
+        {
+            ScriptedServer s = new ScriptedServer();
+            if (!listening) s.Listener.Stop();
+            Assert.Equal(error, new ClientTestConnection(s.Cfg).Test().es?.GetType());
+        }
     }
 }
