@@ -63,9 +63,9 @@ namespace Client
               {
                   // Only a refused connection becomes ConectionError; any other socket error falls
                   // through to break, and an empty response is returned.
-                  switch ((int)ex.SocketErrorCode)
+                  switch (ex.SocketErrorCode)
                   {
-                      case (int)SocketError.ConnectionRefused:
+                      case SocketError.ConnectionRefused:
                           throw new ConectionError();
 
                   }

@@ -28,14 +28,13 @@ namespace Client
             catch (SocketException e)
             {
                 CheckResponse e1 = new CheckResponse();
-                switch ((int)e.SocketErrorCode)
+                switch (e.SocketErrorCode)
                 {
 
-                    // 10060 is the Winsock timeout code and 10061 is connection refused.
-                    case 10060:
+                    case SocketError.TimedOut:
                         e1.es = new ConectionTimeOutError();
                         break;
-                    case 10061:
+                    case SocketError.ConnectionRefused:
                         e1.es = new ConectionError();
                         break;
                     default:

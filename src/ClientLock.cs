@@ -39,11 +39,11 @@ namespace Client
                   }
                   catch (SocketException ex)
                   {
-                      // Only 10061, connection refused, is thrown; other socket errors fall
+                      // Only a refused connection is thrown; other socket errors fall
                       // through and an empty LockResponse is returned.
-                      switch ((int)ex.SocketErrorCode)
+                      switch (ex.SocketErrorCode)
                       {
-                          case 10061: 
+                          case SocketError.ConnectionRefused:
                               throw new ConectionError();
 
                       }

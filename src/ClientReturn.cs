@@ -37,9 +37,9 @@ namespace Client
             {
                 // Only connection refused is thrown; other socket errors end in an operationFailed
                 // response with no error.
-                switch ((int)ex.SocketErrorCode)
+                switch (ex.SocketErrorCode)
                 {
-                    case 10061:
+                    case SocketError.ConnectionRefused:
                         throw new ConectionError();
 
                 }
