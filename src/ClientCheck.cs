@@ -27,26 +27,26 @@ namespace Client
             }
             catch (SocketException e)
             {
-                CheckResponse e1 = new CheckResponse();
+                CheckResponse ret = new CheckResponse();
                 switch (e.SocketErrorCode)
                 {
 
                     case SocketError.TimedOut:
-                        e1.es = new ConectionTimeOutError();
+                        ret.es = new ConectionTimeOutError();
                         break;
                     case SocketError.ConnectionRefused:
-                        e1.es = new ConectionError();
+                        ret.es = new ConectionError();
                         break;
                     default:
                         // Other socket codes are wrapped in a plain Exception that carries the
                         // numeric code.
-                        e1.es = new Exception("ConectionError: " + e.ErrorCode);
+                        ret.es = new Exception("ConectionError: " + e.ErrorCode);
                         break;
 
 
                 }
-                e1.status = DBOperationStatus.connectionFailed;
-                return e1;
+                ret.status = DBOperationStatus.connectionFailed;
+                return ret;
 
             }
 

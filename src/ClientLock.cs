@@ -23,7 +23,7 @@ namespace Client
           // lock request is sent.
           ClientCheck cc = new ClientCheck(this._cfg);
           CheckResponse cr2 =  cc.Run(cr);
-          if (cr2.es != null) {LockResponse r4 = new LockResponse(); r4.es = cr2.es; return r4;}
+          if (cr2.es != null) {LockResponse failed = new LockResponse(); failed.es = cr2.es; return failed;}
           // Only codes in the active or update state can be locked; every other state gets
           // ReturnNotActiveCode.
           if (cr2._state == DBStates.activeState || cr2._state == DBStates.updateState)
@@ -57,7 +57,7 @@ namespace Client
                   return new LockResponse();
               
           }
-          LockResponse r3 = new LockResponse(); r3.es = new ReturnNotActiveCode(); return r3;
+          LockResponse notActive = new LockResponse(); notActive.es = new ReturnNotActiveCode(); return notActive;
 
         }
             private LockResponse lockTheCode(LockRequest ar)
@@ -71,7 +71,7 @@ namespace Client
                     if (gr is LockResponse)
                         return (LockResponse)gr;
                     else
-                    { LockResponse e = new LockResponse(); e.es = new DBOperationError(); return (LockResponse)e; }
+                    { LockResponse ret = new LockResponse(); ret.es = new DBOperationError(); return ret; }
                 }
                 catch (Exception ex)
                 {

@@ -23,7 +23,7 @@ namespace Client
             CheckResponse cr2 = c.Run(cr);
             // Unlike the lock path, the code's state is not checked; any successful check goes on
             // to the return.
-            if (cr2.es != null) { ReturnResponse r2 = new ReturnResponse(DBOperationStatus.operationFailed); r2.es = cr2.es; return r2; }
+            if (cr2.es != null) { ReturnResponse failed = new ReturnResponse(DBOperationStatus.operationFailed); failed.es = cr2.es; return failed; }
 
 
             try
@@ -64,7 +64,7 @@ namespace Client
                 if (gr is ReturnResponse)
                     return (ReturnResponse)gr;
                 else
-                { ReturnResponse e = new ReturnResponse(DBOperationStatus.operationFailed); e.es = new DBOperationError(); return (ReturnResponse)e; }
+                { ReturnResponse ret = new ReturnResponse(DBOperationStatus.operationFailed); ret.es = new DBOperationError(); return ret; }
 
             }
             catch (Exception ex)
